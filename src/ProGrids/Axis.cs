@@ -1,0 +1,7 @@
+namespace ProGrids
+{
+	public enum Axis
+	{
+		X, Y, Z, NegX, NegY, NegZ
+	}
+}

@@ -1,0 +1,7 @@
+namespace ProGrids
+{
+	public enum SnapUnit
+	{
+		Meter, Centimeter, Millimeter, Inch, Foot, Yard, Parsec
+	}
+}
