@@ -326,7 +326,9 @@ public class CombatActor {
 		if(NumberOfCardsToPlay() < 1) {
 			Debug.Log("No valid cards for actor: " + name);
 			hasActed = true;
-			OnNoCardsToPlay(this);
+			if(OnNoCardsToPlay != null) {
+				OnNoCardsToPlay(this);
+			}
 		}
 		while(!hasActed && isAlive) {
 			yield return null;
