@@ -27,8 +27,7 @@ public class ActivateGameObjectsOnVariableChange : VariableChangeReaction
     {
         if (isActivating)
         {
-            // The timer is never reset, so a later trigger activates every already-elapsed delay
-            // on the first frame.
+            // Seconds since the trigger started.
             timer += Time.deltaTime;
             foreach (var o in objectsToActivate)
             {
@@ -67,6 +66,7 @@ public class ActivateGameObjectsOnVariableChange : VariableChangeReaction
             if (intValue > 0)
             {
                 isActivating = true;
+                timer = 0;
             }
         }
     }

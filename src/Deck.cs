@@ -102,7 +102,7 @@ public class Deck {
 		return dict;
 	}
 	
-	private void AddDefaultFriendlyDeckCards() {
+	public void AddDefaultFriendlyDeckCards() {
 		for(int i = 0; i < 10; i++) {
 			AddCardToDeck("Attack");
 		}
