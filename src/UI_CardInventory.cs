@@ -50,7 +50,7 @@ public class UI_CardInventory : MonoBehaviour
 			EventTrigger eventTrigger = btn.GetComponent<EventTrigger>();
 
 			EventTrigger.Entry addCardTrigger = new EventTrigger.Entry();
-			addCardTrigger.eventID = EventTriggerType.Select;
+			addCardTrigger.eventID = EventTriggerType.Submit;
 			addCardTrigger.callback.AddListener((data) => { AddCardToDeck(cardName); });
 
 			EventTrigger.Entry viewCardTrigger = new EventTrigger.Entry();
@@ -88,7 +88,7 @@ public class UI_CardInventory : MonoBehaviour
 			EventTrigger eventTrigger = btn.GetComponent<EventTrigger>();
 
 			EventTrigger.Entry removeCardTrigger = new EventTrigger.Entry();
-			removeCardTrigger.eventID = EventTriggerType.Select;
+			removeCardTrigger.eventID = EventTriggerType.Submit;
 			removeCardTrigger.callback.AddListener((data) => { RemoveCardFromDeck(cardName); });
             eventTrigger.triggers.Add(removeCardTrigger);
 
