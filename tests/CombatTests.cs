@@ -262,12 +262,10 @@ public class CombatTests : GameTest, IDisposable
         foreach (var friendly in Combat.friendlies)
             friendly.Die();
         Until(() => Scene == "GameOver");
-        EventSystem.current.Click(Go("Retry"));
-        Engine.Frame();
+        Click("Retry");
         Assert.Equal("Combat", Scene);
         Load("GameOver");
-        EventSystem.current.Click(Go("Main Menu"));
-        Engine.Frame();
+        Click("Main Menu");
         Assert.Equal("MainMenu", Scene);
     }
 

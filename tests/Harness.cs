@@ -49,6 +49,12 @@ public abstract class GameTest
         Engine.Frame();
     }
 
+    protected static void Click(string name)
+    {
+        UnityEngine.EventSystems.EventSystem.current.Click(Go(name));
+        Engine.Frame();
+    }
+
     protected static void Wait(float seconds) => Engine.RunSeconds(seconds);
 
     protected static GameObject Go(string name) => Engine.Find(name);

@@ -45,8 +45,7 @@ public class WorldTests : GameTest
         DialogueManager.Instance.Save();
         Load("MainMenu");
         Assert.True(Go("Continue").GetComponent<Button>().interactable);
-        EventSystem.current.Click(Go("Continue"));
-        Engine.Frame();
+        Click("Continue");
         Assert.Equal("Forest", Scene);
     }
 
@@ -189,7 +188,7 @@ public class WorldTests : GameTest
         Assert.Contains("Exp: 0", Screen);
         Assert.Contains("Hero", Screen);
         Assert.Contains("Mage", Screen);
-        EventSystem.current.Click(Go("Cards"));
+        Click("Cards");
         Assert.False(Go("StatusPanel") != null);
         Assert.NotNull(Go("CardInventoryPanel"));
         Press("Cancel");
@@ -205,8 +204,7 @@ public class WorldTests : GameTest
     {
         Load("Town");
         Press("YButton");
-        EventSystem.current.Click(Go("Cards"));
-        Engine.Frame();
+        Click("Cards");
         Deck deck = DialogueManager.Instance.deck;
         Assert.Equal("Inf", Entry("CardContent", "Attack").inventoryCountText.text);
         Assert.Equal("10", Entry("DeckContent", "Attack").inventoryCountText.text);
