@@ -49,17 +49,6 @@ namespace UnityEngine
 			double h = deg * Mathf.Deg2Rad / 2, s = Math.Sin(h);
 			return new Quaternion((float)(ax * s), (float)(ay * s), (float)(az * s), (float)Math.Cos(h));
 		}
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				double sx = Math.Clamp(2 * (w * x - y * z), -1, 1), ex = Math.Asin(sx), ey, ez;
-				if (Math.Abs(sx) < 0.9999) { ey = Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y)); ez = Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z)); }
-				else { ey = Math.Atan2(-2 * (x * z - w * y), 1 - 2 * (y * y + z * z)); ez = 0; }
-				return new Vector3(Deg(ex), Deg(ey), Deg(ez));
-			}
-		}
-		static float Deg(double r) { float d = (float)(r * Mathf.Rad2Deg) % 360f; return d < 0 ? d + 360f : d + 0f; }
 
 		// Looks along forward with the world up; a zero vector gives identity.
 		public static Quaternion LookRotation(Vector3 forward)
