@@ -32,8 +32,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
 	}
 
 	public static class Physics
@@ -86,7 +84,7 @@ namespace UnityEngine
 					Vector3 lo = b.Min, hi = b.Max;
 					var q = new Vector3(Mathf.Clamp(centre.x, lo.x, hi.x), Mathf.Clamp(centre.y, lo.y, hi.y), Mathf.Clamp(centre.z, lo.z, hi.z));
 					float d = Vector3.Distance(centre, q);
-					if (d <= radius && d < best) { best = d; hitInfo = new RaycastHit { collider = b, point = q, distance = t }; }
+					if (d <= radius && d < best) { best = d; hitInfo = new RaycastHit { collider = b }; }
 				}
 				if (best <= radius) return true;
 			}
