@@ -16,15 +16,15 @@ public class UI_ActionName : MonoBehaviour
 		foreach (CombatActor enemy in CombatManager.instance.enemies)
 		{
 			enemy.OnPlayCard += ShowCardName;
-			enemy.OnEffectOverTime += (actor, eot) => {ShowCardName(actor, eot.card);};
-			enemy.OnShuffleDeck += (actor) => {StartCoroutine(ShowText(actor.name + " shuffles library."));};
+			enemy.OnEffectOverTime += ShowEffectName;
+			enemy.OnShuffleDeck += ShowShuffle;
 		}
 		foreach (CombatActor friendly in CombatManager.instance.friendlies)
 		{
 			friendly.OnPlayCard += ShowCardName;
-			friendly.OnEffectOverTime += (actor, eot) => {ShowCardName(actor, eot.card);};
-			friendly.OnShuffleDeck += (actor) => { StartCoroutine(ShowText(actor.name + " shuffles library."));};
-			friendly.OnNoCardsToPlay += (actor) => {StartCoroutine(ShowText(actor.name + " has no valid cards to play."));};
+			friendly.OnEffectOverTime += ShowEffectName;
+			friendly.OnShuffleDeck += ShowShuffle;
+			friendly.OnNoCardsToPlay += ShowNoCardsToPlay;
 		}
     }
 
@@ -33,15 +33,15 @@ public class UI_ActionName : MonoBehaviour
 		foreach (CombatActor enemy in CombatManager.instance.enemies)
 		{
 			enemy.OnPlayCard -= ShowCardName;
-			enemy.OnEffectOverTime -= (actor, eot) => {ShowCardName(actor, eot.card);};
-			enemy.OnShuffleDeck -= (actor) => {StartCoroutine(ShowText(actor.name + " shuffles library."));};
+			enemy.OnEffectOverTime -= ShowEffectName;
+			enemy.OnShuffleDeck -= ShowShuffle;
 		}
 		foreach (CombatActor friendly in CombatManager.instance.friendlies)
 		{
 			friendly.OnPlayCard -= ShowCardName;
-			friendly.OnEffectOverTime -= (actor, eot) => {ShowCardName(actor, eot.card);};
-			friendly.OnShuffleDeck -= (actor) => { StartCoroutine(ShowText(actor.name + " shuffles library."));};
-			friendly.OnNoCardsToPlay -= (actor) => {StartCoroutine(ShowText(actor.name + " has no valid cards to play."));};
+			friendly.OnEffectOverTime -= ShowEffectName;
+			friendly.OnShuffleDeck -= ShowShuffle;
+			friendly.OnNoCardsToPlay -= ShowNoCardsToPlay;
 		}
     }
 
@@ -49,6 +49,10 @@ public class UI_ActionName : MonoBehaviour
 	{
 		StartCoroutine(ShowText(card.name));
 	}
+
+	void ShowEffectName(CombatActor actor, EffectOverTime eot) {ShowCardName(actor, eot.card);}
+	void ShowShuffle(CombatActor actor) {StartCoroutine(ShowText(actor.name + " shuffles library."));}
+	void ShowNoCardsToPlay(CombatActor actor) {StartCoroutine(ShowText(actor.name + " has no valid cards to play."));}
 
 	IEnumerator ShowText(string textToShow)
 	{

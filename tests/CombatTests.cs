@@ -264,6 +264,11 @@ public class CombatTests : GameTest, IDisposable
         Until(() => Scene == "GameOver");
         Click("Retry");
         Assert.Equal("Combat", Scene);
+        // The same enemies fight again: only the new fight's action name shows their shuffle.
+        Engine.Frame();
+        Enemy().ShuffleDeck();
+        Assert.Equal("Slime shuffles library.", Label("ActionName"));
+        Assert.DoesNotContain("couldn't be started", log.ToString());
         Load("GameOver");
         Click("Main Menu");
         Assert.Equal("MainMenu", Scene);
