@@ -48,6 +48,7 @@ public class UI_ShowDialogueText : MonoBehaviour {
     }
 
     public void ShowResponsOptions(string[] options, System.Action<int> responsID) {
+        ClearResponses();
         dialoguePanel.SetActive(true);
 
         RectTransform responsOptionRT = responsOptionPrefab.GetComponent<RectTransform>();
@@ -141,7 +142,7 @@ public class UI_ShowDialogueText : MonoBehaviour {
     void ParseString(string text) {
 
         if (text.Contains(":")) {
-            string[] lineParts = text.Split(':');
+            string[] lineParts = text.Split(new char[] { ':' }, 2);
             charName = lineParts[0];
             charLine = lineParts[1].TrimStart(' ');
         } else {
