@@ -42,9 +42,11 @@ public class AI_WanderWithinRange : MonoBehaviour
         {
             m_AI_MoveToLocation.SetDestination(NewTargetLocation());
 
-            StartCoroutine(WalkDelay(Random.Range(averageWalkDelay * 0.5f, averageWalkDelay * 1.5f)));
+            float walkDelay = Random.Range(averageWalkDelay * 0.5f, averageWalkDelay * 1.5f);
+            StartCoroutine(WalkDelay(walkDelay));
 
-            newTargetLocationTimer = maxTimeForTargetLocation;
+            // The timeout counts from the end of the pause.
+            newTargetLocationTimer = walkDelay + maxTimeForTargetLocation;
         }
 
         // We haven't reached the destination yet so return.
@@ -53,10 +55,11 @@ public class AI_WanderWithinRange : MonoBehaviour
       
         m_AI_MoveToLocation.SetDestination(NewTargetLocation());
         // During the 1 to 4 second pause targetSpeed is 0, so the walk animation eases out.
-        StartCoroutine(WalkDelay(Random.Range(1f, 4f) ));
+        float pause = Random.Range(1f, 4f);
+        StartCoroutine(WalkDelay(pause));
 
-        // With the default of 3 s, the next timeout falls between 2.25 and 3.75 s.
-        newTargetLocationTimer = Random.Range(maxTimeForTargetLocation * 0.75f, maxTimeForTargetLocation * 1.25f);
+        // With the default of 3 s, the next timeout falls between 2.25 and 3.75 s after the pause.
+        newTargetLocationTimer = pause + Random.Range(maxTimeForTargetLocation * 0.75f, maxTimeForTargetLocation * 1.25f);
     }
 
     Vector3 NewTargetLocation()
@@ -95,11 +98,11 @@ public class AI_WanderWithinRange : MonoBehaviour
         {
             // While playing, the box is drawn around the stored start point because the object
             // itself moves away from it.
-            Gizmos.DrawWireCube(originalLocation, bounds + Vector3.one);
+            Gizmos.DrawWireCube(originalLocation, bounds * 2 + Vector3.one);
         }
         else
         {
-            Gizmos.DrawWireCube(transform.position, bounds + Vector3.one);
+            Gizmos.DrawWireCube(transform.position, bounds * 2 + Vector3.one);
         }
     }
 }

@@ -36,6 +36,8 @@ public class UI_Hand : MonoBehaviour {
             combatActor.OnDrawCard -= OnDrawCard;
             combatActor.OnRemoveCardFromHand -= OnRemoveCardFromHand;
         }
+
+        CombatManager.instance.OnCombatActorChanged -= OnCombatActorChange;
     }
 
     void OnDrawCard(CardData card) {
