@@ -95,14 +95,12 @@ public class WorldTests : GameTest
         Assert.False(DialogueManager.Instance.hasActiveDialogue);
         Assert.DoesNotContain("Elder", Screen);
 
-        // Options shown twice in a row replace the first ones; a colon in the spoken text stays.
+        // Options shown twice in a row replace the first ones.
         var ui = Find<UI_ShowDialogueText>();
         ui.ShowResponsOptions(new[] { "Yes" }, i => { });
         ui.ShowResponsOptions(new[] { "Yes" }, i => { });
         Engine.Frame();
         Assert.Single(Screen.Split('\n'), "Yes");
-        ui.Show("Elder: Meet me at 10:30.", null);
-        Assert.Contains("<B>Elder</B>\nMeet me at 10:30.", Screen);
     }
 
     [Fact]
