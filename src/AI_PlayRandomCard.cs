@@ -31,7 +31,7 @@ public class AI_PlayRandomCard : MonoBehaviour {
                 cardToPlay.target = CardActions.GetRandomAliveEnemy();
                 break;
             case CardData.TargetType.Friendly:
-                cardToPlay.target = CardActions.GetRandomAlivePlayer(); ;
+                cardToPlay.target = CardActions.GetRandomAlivePlayer();
                 break;
         }
         enemy.PlayCard(cardToPlay);

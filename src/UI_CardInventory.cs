@@ -34,7 +34,7 @@ public class UI_CardInventory : MonoBehaviour
         while (cardContentView.transform.childCount > 0)
         {
             Destroy(cardContentView.transform.GetChild(0).gameObject);
-            cardContentView.transform.GetChild(0).SetParent(null);;
+            cardContentView.transform.GetChild(0).SetParent(null);
         }
     }
 

@@ -4,8 +4,8 @@ using UnityEngine.UI;
 public class UI_EnemyStat : MonoBehaviour {
     public CombatActor enemy;
 
-    public UnityEngine.UI.Text cardsInHandLabel;
-    public UnityEngine.UI.Text hitpointsLabel;
+    public Text cardsInHandLabel;
+    public Text hitpointsLabel;
 
 	// Use this for initialization
 	void Start () {

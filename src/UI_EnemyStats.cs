@@ -6,7 +6,7 @@ public class UI_EnemyStats : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         foreach (CombatActor enemy in CombatManager.instance.enemies) {
-            UI_EnemyStat ui_enemyStat = UnityEngine.Object.Instantiate<UI_EnemyStat>(this.ui_enemyStatPrefab, transform);
+            UI_EnemyStat ui_enemyStat = Instantiate(ui_enemyStatPrefab, transform);
             ui_enemyStat.enemy = enemy;
         }
 	}

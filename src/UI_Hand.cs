@@ -42,7 +42,7 @@ public class UI_Hand : MonoBehaviour {
 
     void OnDrawCard(CardData card) {
         float rectHandWidthHalved = this.GetComponent<RectTransform>().sizeDelta.x / 2;
-        UI_Card uiCard = Instantiate(cardPrefab) as UI_Card;
+        UI_Card uiCard = Instantiate(cardPrefab);
         uiCard.transform.SetParent(transform, false);
         uiCard.transform.localPosition = Vector3.right * ((cardDataGameObjectDictionary.Keys.Count * CARD_SPACING) - rectHandWidthHalved);
         uiCard.transform.localPosition += Vector3.up * CARD_VERTICAL_OFFSET;
