@@ -32,7 +32,7 @@ public class CardData {
 	public TargetType requiredTargetType;
 	
 	
-	public CardData(string name, string cardText, TargetType requiresTarget, Element element, int actionPointCost, int maxInDeck, int cardNumber, Action<CombatActor, CardData> immediateEffect,
+	public CardData(string name, string cardText, TargetType requiredTargetType, Element element, int actionPointCost, int maxInDeck, int cardNumber, Action<CombatActor, CardData> immediateEffect,
 		Action<CombatActor, CardData> effectOverTime, int effectDuration, CardType cardType) {
 		this.name = name;
 		this.cardText = cardText;
@@ -44,7 +44,7 @@ public class CardData {
 		this.effectOverTime = effectOverTime;
 		this.effectDuration = effectDuration;
 		this.cardType = cardType;
-		this.requiredTargetType = requiresTarget;
+		this.requiredTargetType = requiredTargetType;
 	}
 	
 	public CardData(CardData source) {

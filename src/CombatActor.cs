@@ -78,8 +78,8 @@ public class CombatActor {
 	private float _attackDamage = 5;
 	private float _defense = 3;
 	private float _magic = 5;
-	private float _mDfs = 5;
-	private float _spd = 5;
+	private float _magicDefense = 5;
+	private float _speed = 5;
 	
 	public float AttackDamage {
 		get {
@@ -132,13 +132,13 @@ public class CombatActor {
 				return character.currMDfs;
 			}
 			else {
-				return _mDfs;
+				return _magicDefense;
 			}}
 		set {
 			if(character != null) {
 				character.currMDfs = value;
 			}
-			_mDfs = value;
+			_magicDefense = value;
 		}
 	}
 	public float Speed {
@@ -147,13 +147,13 @@ public class CombatActor {
 				return character.currSpd;
 			}
 			else {
-				return _spd;
+				return _speed;
 			}}
 		set {
 			if(character != null) {
 				character.currSpd = value;
 			}
-			_spd = value;
+			_speed = value;
 		}
 	}
 	
@@ -179,8 +179,8 @@ public class CombatActor {
 		_attackDamage = source._attackDamage;
 		_defense = source._defense;
 		_magic = source._magic;
-		_mDfs = source._mDfs;
-		_spd = source._spd;
+		_magicDefense = source._magicDefense;
+		_speed = source._speed;
 		experienceOnDefeat = source.experienceOnDefeat;
 		goldOnDefeat = source.goldOnDefeat;
 		AssignDeck(source.deck);
