@@ -52,7 +52,7 @@ public static class FriendlyCards
 
         //  DECREASE STAT  //////////////////////////////////////////////////
         newCard = new CardData( "Shatter armor", "Decreases defense for three turns.", CardData.TargetType.Enemy, CardData.Element.Air, 2, 3, 2, ( CombatActor actor, CardData card ) => CardActions.DecreaseEnemyDefense( actor, card, 0.5f ), CardActions.Skip, 3, CardData.CardType.Spell );
-        newCard.OnEndEffectOverTime = ( CombatActor actor, CardData card ) => CardActions.DecreaseEnemyDefense( actor, card, 0.5f * 4 );
+        newCard.OnEndEffectOverTime = ( CombatActor actor, CardData card ) => CardActions.DecreaseEnemyDefense( actor, card, 2f );
 
 
         _cardPrototypes.Add( newCard );
