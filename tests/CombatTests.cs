@@ -93,7 +93,7 @@ public class CombatTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void J7_RoundsRunInSpeedOrderUntilTheEnemyIsDown()
+    public void RoundsRunInSpeedOrderUntilTheEnemyIsDown()
     {
         Fight("Slime");
         Mage.Speed = 6;
@@ -107,7 +107,7 @@ public class CombatTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void J7_AnActorWithAnEmptyLibraryReshufflesInsteadOfActing()
+    public void AnActorWithAnEmptyLibraryReshufflesInsteadOfActing()
     {
         Fight("Slime");
         Enemy().Speed = 9;
@@ -119,7 +119,7 @@ public class CombatTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void J8_HandShowsTheCards_SelectedZooms_AttackAsksForATargetThenHits()
+    public void HandShowsTheCards_SelectedZooms_AttackAsksForATargetThenHits()
     {
         Fight("Slime");
         Give("Firewall");
@@ -145,7 +145,7 @@ public class CombatTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void J9_FirewallHitsEveryEnemy_EarthquakeEveryFriendly_HealsMend()
+    public void FirewallHitsEveryEnemy_EarthquakeEveryFriendly_HealsMend()
     {
         Fight("Slime", "Cactus Monster");
         Hero.Magic = 10;
@@ -161,7 +161,7 @@ public class CombatTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void J9_PoisonKillsAtTheStartOfTheTargetsTurn_AndTheFightGoesOn()
+    public void PoisonKillsAtTheStartOfTheTargetsTurn_AndTheFightGoesOn()
     {
         Fight("Slime", "Cactus Monster");
         Enemy().Speed = 9;
@@ -174,7 +174,7 @@ public class CombatTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void J9_DefendAndShatterArmorAreUndoneWhenTheyRunOut()
+    public void DefendAndShatterArmorAreUndoneWhenTheyRunOut()
     {
         Fight("Slime");
         Cast(Hero, Card("Defend"));
@@ -193,7 +193,7 @@ public class CombatTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void J10_TheEnemyPlaysACardAtALivingPartyMemberOnItsTurn()
+    public void TheEnemyPlaysACardAtALivingPartyMemberOnItsTurn()
     {
         Fight("Slime");
         Enemy().Speed = 9;
@@ -203,7 +203,7 @@ public class CombatTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void J11_DisplaysShowSlotsEnemyStatsLibraryActionsAndEffects()
+    public void DisplaysShowSlotsEnemyStatsLibraryActionsAndEffects()
     {
         Fight("Slime");
         Enemy().Speed = 9;
@@ -235,7 +235,7 @@ public class CombatTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void J12_VictoryShowsPaysSavesAndGoesBack_Fire1SkipsTheWaits()
+    public void VictoryShowsPaysSavesAndGoesBack_Fire1SkipsTheWaits()
     {
         Fight("Slime", "Cactus Monster");
         CombatManager.combatSetup.sceneToLoad = "Forest";
@@ -256,7 +256,7 @@ public class CombatTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void J13_LosingLeadsToGameOver_RetryFightsAgain_MainMenuGoesBack()
+    public void LosingLeadsToGameOver_RetryFightsAgain_MainMenuGoesBack()
     {
         Fight("Slime");
         foreach (var friendly in Combat.friendlies)
@@ -275,7 +275,7 @@ public class CombatTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void J14_DebugKeys_WWinsAndLLosesAtOnce()
+    public void DebugKeys_WWinsAndLLosesAtOnce()
     {
         Fight("Slime");
         Key(KeyCode.W);
