@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class AddCardsToInventoryOnVariableChange : VariableChangeReaction
 {
-    public bool addCardsToDeck; // if true, cards are added to deck, otherwise to library
+    public bool addCardsToDeck; // if true, cards are added to deck, otherwise to inventory
     public string[] cardsToAdd;
 
     protected override void Init()
@@ -25,7 +25,7 @@ public class AddCardsToInventoryOnVariableChange : VariableChangeReaction
         {
             if (intValue > 0)
             {
-                // The library path calls SaveInventory right after adding, while the deck path
+                // The inventory path calls SaveInventory right after adding, while the deck path
                 // only calls AddCardToDeck.
                 if (addCardsToDeck)
                 {
